@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class loading : MonoBehaviour {
+	public static bool acefight;
+	public static int plane_id;
+}
