@@ -1,0 +1,2 @@
+using Xunit;
+public class smoke { [Fact] public void t() { Assert.True(true); } }
