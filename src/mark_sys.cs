@@ -47,7 +47,7 @@ for(int k=0; k<player_target_point_all.Length; k++) {
    player_target_point_all[k] = (GameObject)Instantiate(player_target_point, transform.position, player_target_point.transform.rotation);
 	   player_target_point_all[k].transform.parent = this.transform;
 }
-
+Main();
 }
 	
 	public void  find_enemy (){

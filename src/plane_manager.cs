@@ -118,7 +118,7 @@ public class plane_manager : MonoBehaviour {
 		
 		
 		public IEnumerator  reborn (float time_in, int pos_id){
-		Transform rand_pos = null;
+		Transform rand_pos = transform.parent.GetChild(pos_id);
 		transform.position = rand_pos.position;
 		transform.rotation = rand_pos.rotation;
 		yield return new WaitForSeconds (time_in);
