@@ -1,2 +1,0 @@
-using Xunit;
-public class smoke { [Fact] public void t() { Assert.True(true); } }
