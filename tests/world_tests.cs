@@ -12,7 +12,9 @@ public class world_tests : game {
 		Assert.Empty(enemies());
 		run(0.1f);
 		Assert.Single(enemies());
-		run(3);
+		run(2.8f);
+		Assert.Single(enemies());
+		run(0.3f);
 		Assert.Equal(2, enemies().Length);
 		foreach (GameObject e in enemies()) {
 			Vector3 p = e.transform.position;
