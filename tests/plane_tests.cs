@@ -2,16 +2,23 @@ using UnityEngine;
 using Xunit;
 
 public class plane_tests : game {
-	const string data = "ace/a/b/c/d/1/e/f/0?300,0,0,0,55,70,6,2,7,12,15,3,90,4";
+	const string stats = "300,0,0,0,55,70,6,2,7,12,15,3,90,4", data = "ace/a/b/c/d/1/e/f/0?" + stats;
+	plane_sys p;
+	Transform group;
+
+	// a started plane, and the group object it is to join
+	plane_manager manager(string group_name) {
+		group = new GameObject(group_name).transform;
+		p = plane(0, 0);
+		run(0.02f);
+		return p.GetComponent<plane_manager>();
+	}
 
 	[Fact]
 	public void network_player_takes_name_and_stats_from_its_data() {
-		Transform blue = new GameObject("blue").transform;
-		plane_sys p = plane(0, 0);
-		run(0.02f);
-		plane_manager manager = p.GetComponent<plane_manager>();
-		manager.StartCoroutine(manager.setup_player("blue", data));
-		Assert.Equal(blue, p.transform.parent);
+		plane_manager m = manager("blue");
+		m.StartCoroutine(m.setup_player("blue", data));
+		Assert.Equal(group, p.transform.parent);
 		Assert.Equal("ace", p.plane_info.player_name);
 		Assert.Equal(300, p.plane_info.plane_hp);
 		Assert.Equal(new[] { 55, 70, 6, 2f }, new[] { p.plane_speed, p.plane_rot, p.plane_enegy_max, p.plane_enegy_speed });
@@ -22,12 +29,9 @@ public class plane_tests : game {
 
 	[Fact]
 	public void network_player_keeps_its_stats_on_bad_data() {
-		new GameObject("blue");
-		plane_sys p = plane(0, 0);
-		run(0.02f);
-		plane_manager manager = p.GetComponent<plane_manager>();
+		plane_manager m = manager("blue");
 		foreach (string bad in new[] { "ace/a/b", data.Replace("/1/", "/2/"), data.Replace("/1/", "/-1/") }) {
-			manager.StartCoroutine(manager.setup_player("blue", bad));
+			m.StartCoroutine(m.setup_player("blue", bad));
 			Assert.Equal("swift", p.plane_info.player_name);
 			Assert.Equal(100, p.plane_info.max_hp);
 			Assert.Equal(40, p.plane_speed);
@@ -36,13 +40,10 @@ public class plane_tests : game {
 
 	[Fact]
 	public void computer_plane_is_set_up_with_ai_and_less_hp() {
-		Transform red = new GameObject("red").transform;
-		plane_sys p = plane(0, 0);
-		run(0.02f);
-		plane_manager manager = p.GetComponent<plane_manager>();
-		manager.StartCoroutine(manager.setup_ai("red", "300,0,0,0,55,70,6,2,7,12,15,3,90,4"));
+		plane_manager m = manager("red");
+		m.StartCoroutine(m.setup_ai("red", stats));
 		Assert.True(p.GetComponent<ai_sys>().enabled);
-		Assert.Equal(red, p.transform.parent);
+		Assert.Equal(group, p.transform.parent);
 		Assert.Equal(105, p.plane_info.plane_hp);
 		Assert.Equal(55, p.plane_speed);
 		Assert.Equal(new[] { "COM", "COM", "COM", "COM" }, new[] { p.plane_info.player_name, p.machinegun_sys.playername, p.shootgun_sys.playername, p.sniper_sys.playername });
