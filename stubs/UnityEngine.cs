@@ -138,7 +138,7 @@ public class Object {
 	static GameObject copy_tree(GameObject g, Transform parent, Dictionary<Object, Object> map) {
 		GameObject c = new GameObject(g.name) { tag = g.tag, activeSelf = g.activeSelf };
 		map[g] = c; map[g.transform] = c.transform;
-		c.transform.local_position = g.transform.local_position;
+		c.transform.localPosition = g.transform.localPosition;
 		c.transform.local_rotation = g.transform.local_rotation;
 		c.transform.euler_hint = g.transform.euler_hint;
 		c.transform.localScale = g.transform.localScale;
@@ -226,17 +226,16 @@ public class Component : Object {
 }
 
 public class Transform : Component, IEnumerable {
-	internal Vector3 local_position;
+	public Vector3 localPosition;
 	internal Quaternion local_rotation = Quaternion.identity;
 	internal Vector3? euler_hint; // the local Euler angles last set, read back as they were, as Unity does
 	public Vector3 localScale = new Vector3(1, 1, 1);
 	internal Transform parent_;
 	internal List<Transform> children = new List<Transform>();
 
-	public Vector3 localPosition { get { return local_position; } set { local_position = value; } }
 	public Vector3 position {
-		get { return parent_ == null ? local_position : parent_.position + parent_.rotation * local_position; }
-		set { local_position = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * (value - parent_.position); }
+		get { return parent_ == null ? localPosition : parent_.position + parent_.rotation * localPosition; }
+		set { localPosition = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * (value - parent_.position); }
 	}
 	public Quaternion rotation {
 		get { return parent_ == null ? local_rotation : parent_.rotation * local_rotation; }
