@@ -36,7 +36,7 @@ public class machinegun_sys : MonoBehaviour {
 		public virtual  void  machinegun_fire (){
 			RaycastHit hit ;
 			Physics.Raycast (transform.position, transform.forward, out hit, machinegun_dis);
-			if (hit.collider != null &&hit.collider.tag=="Player" && hit.transform.root!=transform.root ) {
+			if (net_ismine && hit.collider != null &&hit.collider.tag=="Player" && hit.transform.root!=transform.root ) {
 				plane_info plane_info=(plane_info)hit.collider.gameObject.GetComponent("plane_info");
 				plane_info.gotdamage(machinegun_damage,playername,0);
 				if(uLink.Network.peerType!=uLink.NetworkPeerType.Disconnected)hit.collider.gameObject.GetComponent<uLink.NetworkView>().RPC("gotdamage",uLink.RPCMode.Others,machinegun_damage,playername,0);

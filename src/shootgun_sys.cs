@@ -32,7 +32,7 @@ public class shootgun_sys : MonoBehaviour {
 	      Vector3 dir =  transform.forward+transform.up*Random.Range(-0.2f,0.2f)+transform.right*Random.Range(-0.2f,0.2f);
               RaycastHit hit ;
               Physics.Raycast (transform.position, dir, out hit, shootgun_dis);
-              if (hit.collider != null &&hit.collider.tag=="Player" && hit.transform.root!=transform.root ) {
+              if (net_ismine && hit.collider != null &&hit.collider.tag=="Player" && hit.transform.root!=transform.root ) {
                   StartCoroutine(attack_enemy(hit.distance,hit.collider.gameObject));
               }
           }

@@ -48,7 +48,7 @@ public class sniper_sys : MonoBehaviour {
 				zidan.SetActive(true);
               RaycastHit hit ;
               Physics.Raycast (transform.position, transform.forward, out hit, sniper_dis);
-              if (hit.collider != null &&hit.collider.tag=="Player" && hit.transform.root!=transform.root ) {
+              if (net_ismine && hit.collider != null &&hit.collider.tag=="Player" && hit.transform.root!=transform.root ) {
                   StartCoroutine(attack_enemy(hit.distance,hit.collider.gameObject));
               }
 		  particleEmitter.Emit();

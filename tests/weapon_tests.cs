@@ -106,16 +106,21 @@ public class network_tests : game {
 	[Fact]
 	public void shots_fire_on_the_copies_and_damage_reaches_the_target_copies() {
 		uLink.Network.peerType = uLink.NetworkPeerType.Client;
-		plane_sys shooter = plane(0, 0, null, 1, true), shooter_copy = plane(-1000, 0, null, 1, false);
-		plane(0, 40, null, 2, false);
-		plane_info target_owner = plane(1000, 0, null, 2, true).plane_info;
+		// each peer's world: the shooter's at x 0, the target owner's at x 1000; the target is 20 ahead
+		plane_sys shooter = plane(0, 0, null, 1, true), shooter_copy = plane(1000, 0, null, 1, false);
+		plane(0, 20, null, 2, false);
+		plane_info target_owner = plane(1000, 20, null, 2, true).plane_info;
 		run(0.02f);
-		shooter.shootgun_sys.shootgun_damage = 5;
+		shooter.shootgun_sys.shootgun_damage = shooter_copy.shootgun_sys.shootgun_damage = 2;
+		shooter.sniper_sys.sniper_damage = shooter_copy.sniper_sys.sniper_damage = 7;
 		shooter.shootgun_fire();
 		shooter.sniper_fire();
 		Assert.Equal(2, shooter_copy.shootgun_sys.shootgun_reload);
 		Assert.Equal(3, shooter_copy.sniper_sys.sniper_reload);
+		shooter_copy.machinegun_sys.machinegun_damage = 1;
+		shooter_copy.machinegun_sys.machinegun_fire();
 		run(0.3f);
-		Assert.True(target_owner.plane_hp < 100 && (100 - target_owner.plane_hp) % 5 == 0);
+		// only the shooter's own peer deals the damage: 25 pellets and one sniper shot, once
+		Assert.Equal(100 - 25 * 2 - 7, target_owner.plane_hp);
 	}
 }
