@@ -65,9 +65,8 @@ public class WaveSpawner : MonoBehaviour {
 	plane_sys.sniper_sys.Start();
 	plane_sys.sniper_sys.sniper_damage=(int)plane_sys.sniper_damage;
 	}
-	AudioSource[] @as=null;
-	@as = cur_plane.GetComponentsInChildren<AudioSource>();
-	foreach(AudioSource l in @as){
+	AudioSource[] audio_sources = cur_plane.GetComponentsInChildren<AudioSource>();
+	foreach(AudioSource l in audio_sources){
 	l.volume = 0;
 	}
 	
@@ -76,8 +75,7 @@ public class WaveSpawner : MonoBehaviour {
 	
 	public GameObject born_player ()
 	{
-	GameObject cur_plane = null;
-	cur_plane=(GameObject)Instantiate(enemy_all[loading.plane_id],  new Vector3(0,240,-100), transform.rotation);
+	GameObject cur_plane=(GameObject)Instantiate(enemy_all[loading.plane_id],  new Vector3(0,240,-100), transform.rotation);
 	plane_info plane_sys = (plane_info)cur_plane.GetComponent("plane_info");
 	if(loading.acefight)plane_sys.max_hp = (int)(plane_sys.max_hp*1.1f);
 	else plane_sys.max_hp = (int)(plane_sys.max_hp*1.5f);

@@ -8,9 +8,7 @@ public class back_manager : MonoBehaviour {
 	{
 		for(;;)
 		{
-		int pos;
- 
-  		pos= Random.Range(0,back_all.Length);
+		int pos= Random.Range(0,back_all.Length);
 		Instantiate(back_all[pos], Vector3.zero, back_all[pos].transform.rotation);
 		yield return new WaitForSeconds(1);
 		}

@@ -5,9 +5,8 @@ public class bianjie : MonoBehaviour {
 		public GameObject player;
 		public bool warning;
 		public  void Start (){
-			int a=0;
 			 Color start_color=renderer.material.color;
-			 start_color.a=a;
+			 start_color.a=0;
 			 renderer.material.color=start_color;
 			warning=false;
 		}

@@ -2,14 +2,13 @@ using UnityEngine;
 
 [System.Serializable]
 public class cam_effect : MonoBehaviour {
-		 public cam_effect (){}
 		
 		public  void Start (){
 		}
 		
 		public  void Update (){
 			Vector3 cam_pos=transform.position;
-			cam_pos.x=Mathf.Lerp(cam_pos.x,5.6f+Input.acceleration.x*1,Time.deltaTime*3);
+			cam_pos.x=Mathf.Lerp(cam_pos.x,5.6f+Input.acceleration.x,Time.deltaTime*3);
 			transform.position=cam_pos;
 		}
 }

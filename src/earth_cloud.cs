@@ -2,7 +2,6 @@ using UnityEngine;
 
 [System.Serializable]
 public class earth_cloud : MonoBehaviour {
-		 public earth_cloud (){}
 		
 		public  void Start (){
 		}

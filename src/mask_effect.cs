@@ -8,9 +8,8 @@ public class mask_effect : MonoBehaviour {
 	public void  Start (){
 		renderer.enabled=true;
 		mask_alpha=1;
-		float alpha_b = mask_alpha;
 		Color color_b = renderer.material.color;
-		color_b.a = alpha_b;
+		color_b.a = mask_alpha;
 		renderer.material.color = color_b;
 	}
 	

@@ -27,15 +27,15 @@ public class plane_manager : MonoBehaviour {
 		transform.parent = GameObject.Find(grounp_name).transform;
 		
 		plane_data = plane_data_in;
-		string[] user_info = plane_data_in.Split("/"[0]);
+		string[] user_info = plane_data_in.Split('/');
 		if(user_info.Length < 9) yield break;
 		print(user_info[0]);
-		var cur_plane_id=int.Parse(user_info[5]);
+		int cur_plane_id=int.Parse(user_info[5]);
 		print(cur_plane_id);
 		
-		string[] user_all_plane_data_str = user_info[8].Split("?"[0]);
+		string[] user_all_plane_data_str = user_info[8].Split('?');
 		if(cur_plane_id < 0 || cur_plane_id >= user_all_plane_data_str.Length) yield break;
-		string[] user_plane_data = user_all_plane_data_str[cur_plane_id].Split(","[0]);
+		string[] user_plane_data = user_all_plane_data_str[cur_plane_id].Split(',');
 		if(user_plane_data.Length < 10) yield break;
 		print(user_all_plane_data_str[cur_plane_id]);
 		
@@ -80,7 +80,7 @@ public class plane_manager : MonoBehaviour {
 		transform.parent = GameObject.Find(grounp_name).transform;
 		
 		plane_data = plane_data_in;
-		string[] user_plane_data = plane_data.Split(","[0]);
+		string[] user_plane_data = plane_data.Split(',');
 		
 		plane_info.player_name = "COM";
 		plane_sys.machinegun_sys.playername = "COM";

@@ -47,8 +47,7 @@ public class shootgun_sys : MonoBehaviour {
 			float destroy_time=dis/200;
 		    yield return new WaitForSeconds(destroy_time);
 		    
-		    plane_info plane_info=null;
-		    plane_info=(plane_info)enemy.GetComponent("plane_info");
+		    plane_info plane_info=(plane_info)enemy.GetComponent("plane_info");
 	        plane_info.gotdamage(shootgun_damage,playername,1);
             if(uLink.Network.peerType!=uLink.NetworkPeerType.Disconnected)enemy.GetComponent<uLink.NetworkView>().RPC("gotdamage",uLink.RPCMode.Others,shootgun_damage,playername,1);
 		}

@@ -62,8 +62,7 @@ public class sniper_sys : MonoBehaviour {
 			float destroy_time=dis/500;
 		    yield return new WaitForSeconds(destroy_time);
 		    
-		    plane_info plane_info=null;
-		    plane_info=(plane_info)enemy.GetComponent("plane_info");
+		    plane_info plane_info=(plane_info)enemy.GetComponent("plane_info");
 	        plane_info.gotdamage(sniper_damage,playername,2);
             if(uLink.Network.peerType!=uLink.NetworkPeerType.Disconnected)enemy.GetComponent<uLink.NetworkView>().RPC("gotdamage",uLink.RPCMode.Others,sniper_damage,playername,2);
 		}
