@@ -30,14 +30,14 @@ public class WaveSpawner : MonoBehaviour {
 		int mission_id = PlayerPrefs.GetInt("mission");
 		for(int i=0; i<count_in; i++)
 		{
-		int enemy_id_integer = (int)(Random.Range(mission_id/3.1f, mission_id/3.1f+3));
-		if(loading.acefight)enemy_id_integer = PlayerPrefs.GetInt("ace");
-		if(enemy_id_integer>=enemy_all.Length)enemy_id_integer=enemy_all.Length-1;
-		GameObject cur_enemy = (GameObject)Instantiate(enemy_all[enemy_id_integer], new Vector3(Random.Range(-300,300), Random.value*90+170, Random.Range(-300,300)), transform.rotation);
+		int enemy_id = (int)(Random.Range(mission_id/3.1f, mission_id/3.1f+3));
+		if(loading.acefight)enemy_id = PlayerPrefs.GetInt("ace");
+		if(enemy_id>=enemy_all.Length)enemy_id=enemy_all.Length-1;
+		GameObject cur_enemy = (GameObject)Instantiate(enemy_all[enemy_id], new Vector3(Random.Range(-300,300), Random.value*90+170, Random.Range(-300,300)), transform.rotation);
 		cur_enemy.transform.parent = transform;
-		plane_info plane_info_ = (plane_info)cur_enemy.GetComponent("plane_info");
-		if(loading.acefight)plane_info_.max_hp = (int)(plane_info_.max_hp*1.3f);
-		else plane_info_.max_hp = (int)(plane_info_.max_hp*0.3f);
+		plane_info plane_info = (plane_info)cur_enemy.GetComponent("plane_info");
+		if(loading.acefight)plane_info.max_hp = (int)(plane_info.max_hp*1.3f);
+		else plane_info.max_hp = (int)(plane_info.max_hp*0.3f);
 		yield return new WaitForSeconds (3);
 		}
 	}
@@ -66,8 +66,8 @@ public class WaveSpawner : MonoBehaviour {
 	plane_sys.sniper_sys.sniper_damage=(int)plane_sys.sniper_damage;
 	}
 	AudioSource[] audio_sources = cur_plane.GetComponentsInChildren<AudioSource>();
-	foreach(AudioSource l in audio_sources){
-	l.volume = 0;
+	foreach(AudioSource audio_source in audio_sources){
+	audio_source.volume = 0;
 	}
 	
 	return plane_sys;
@@ -75,13 +75,13 @@ public class WaveSpawner : MonoBehaviour {
 	
 	public GameObject born_player ()
 	{
-	GameObject cur_plane=(GameObject)Instantiate(enemy_all[loading.plane_id],  new Vector3(0,240,-100), transform.rotation);
-	plane_info plane_sys = (plane_info)cur_plane.GetComponent("plane_info");
-	if(loading.acefight)plane_sys.max_hp = (int)(plane_sys.max_hp*1.1f);
-	else plane_sys.max_hp = (int)(plane_sys.max_hp*1.5f);
-	ai_sys ai_sys = (ai_sys)cur_plane.GetComponent("ai_sys");
+	GameObject player=(GameObject)Instantiate(enemy_all[loading.plane_id],  new Vector3(0,240,-100), transform.rotation);
+	plane_info plane_info = (plane_info)player.GetComponent("plane_info");
+	if(loading.acefight)plane_info.max_hp = (int)(plane_info.max_hp*1.1f);
+	else plane_info.max_hp = (int)(plane_info.max_hp*1.5f);
+	ai_sys ai_sys = (ai_sys)player.GetComponent("ai_sys");
 	
 	ai_sys.enabled=false;
-	return cur_plane;
+	return player;
 	}
 }

@@ -8,8 +8,8 @@ public class back_manager : MonoBehaviour {
 	{
 		for(;;)
 		{
-		int pos= Random.Range(0,back_all.Length);
-		Instantiate(back_all[pos], Vector3.zero, back_all[pos].transform.rotation);
+		int back_id= Random.Range(0,back_all.Length);
+		Instantiate(back_all[back_id], Vector3.zero, back_all[back_id].transform.rotation);
 		yield return new WaitForSeconds(1);
 		}
 

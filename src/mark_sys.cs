@@ -71,10 +71,10 @@ Main();
 		{
 			player = new GameObject[cam_sys.player.transform.root.childCount];
 			int j=0;
-			foreach(Transform enemy_p in cam_sys.player.transform.root) {
-				if(enemy_p.tag=="Player")
+			foreach(Transform child in cam_sys.player.transform.root) {
+				if(child.tag=="Player")
 				{
-				player[j] = enemy_p.gameObject;
+				player[j] = child.gameObject;
 				plane_info = (plane_info)player[j].GetComponent("plane_info");
 				player_name_all[j]=plane_info.player_name;
 				player_name_textmesh[j] = (TextMesh)player_target_point_all[j].GetComponentInChildren(typeof(TextMesh));

@@ -8,19 +8,18 @@ public class mask_effect : MonoBehaviour {
 	public void  Start (){
 		renderer.enabled=true;
 		mask_alpha=1;
-		Color color_b = renderer.material.color;
-		color_b.a = mask_alpha;
-		renderer.material.color = color_b;
+		Color mask_color = renderer.material.color;
+		mask_color.a = mask_alpha;
+		renderer.material.color = mask_color;
 	}
 	
 	// Update is called once per frame
 	public void  Update (){
 		if(renderer.material.color.a!=mask_alpha)
 		{
-		float alpha_a=Mathf.MoveTowards(renderer.material.color.a, mask_alpha, Time.deltaTime*1.5f);
-		Color color_a = renderer.material.color;
-		color_a.a = alpha_a;
-		renderer.material.color = color_a;
+		Color mask_color = renderer.material.color;
+		mask_color.a = Mathf.MoveTowards(mask_color.a, mask_alpha, Time.deltaTime*1.5f);
+		renderer.material.color = mask_color;
 		}
 	}
 	

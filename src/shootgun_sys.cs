@@ -44,8 +44,8 @@ public class shootgun_sys : MonoBehaviour {
 		}
 		
 		public virtual  IEnumerator attack_enemy ( float dis ,GameObject enemy ){
-			float destroy_time=dis/200;
-		    yield return new WaitForSeconds(destroy_time);
+			float fly_time=dis/200;
+		    yield return new WaitForSeconds(fly_time);
 		    
 		    plane_info plane_info=(plane_info)enemy.GetComponent("plane_info");
 	        plane_info.gotdamage(shootgun_damage,playername,1);

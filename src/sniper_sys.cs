@@ -59,8 +59,8 @@ public class sniper_sys : MonoBehaviour {
 		}
 		
 		public virtual  IEnumerator attack_enemy ( float dis ,GameObject enemy ){
-			float destroy_time=dis/500;
-		    yield return new WaitForSeconds(destroy_time);
+			float fly_time=dis/500;
+		    yield return new WaitForSeconds(fly_time);
 		    
 		    plane_info plane_info=(plane_info)enemy.GetComponent("plane_info");
 	        plane_info.gotdamage(sniper_damage,playername,2);
