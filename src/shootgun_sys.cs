@@ -18,7 +18,7 @@ public class shootgun_sys : MonoBehaviour {
 		
 		public  void Update (){
 			if(shootgun_spark.transform.localScale.x>0){
-				shootgun_spark.transform.localScale=shootgun_spark.transform.localScale- new Vector3(1,1,1)*Time.deltaTime*19;
+				shootgun_spark.transform.localScale=shootgun_spark.transform.localScale- Vector3.one*Time.deltaTime*19;
 		        }else if(shootgun_spark.transform.localScale!=Vector3.zero){
 			   shootgun_spark.transform.localScale=Vector3.zero;
 		      }

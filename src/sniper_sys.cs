@@ -33,7 +33,7 @@ public class sniper_sys : MonoBehaviour {
 					Destroy (gameObject);
 			}else{
 				if(sniper_fire_spark.transform.localScale.x>0){
-					sniper_fire_spark.transform.localScale=sniper_fire_spark.transform.localScale- new Vector3(1,1,1)*Time.deltaTime*19;
+					sniper_fire_spark.transform.localScale=sniper_fire_spark.transform.localScale- Vector3.one*Time.deltaTime*19;
 			    }else if(sniper_fire_spark.transform.localScale!=Vector3.zero){
 				   sniper_fire_spark.transform.localScale=Vector3.zero;
 			    }	

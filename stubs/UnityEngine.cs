@@ -25,6 +25,7 @@ public struct Vector3 {
 	public float x, y, z;
 	public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 	public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
+	public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 	public float magnitude { get { return (float)Math.Sqrt(Dot(this, this)); } }
 	public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 	public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
